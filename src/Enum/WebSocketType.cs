@@ -1,0 +1,8 @@
+namespace TALTANOR.WebSocket.Enum;
+
+public static class WebSocketType
+{
+	public const string login = "log_in";
+
+	public const string logout = "log_out";
+}

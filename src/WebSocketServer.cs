@@ -1,0 +1,17 @@
+using System.Web;
+
+namespace TALTANOR.WebSocket;
+
+public class WebSocketServer : IHttpHandler
+{
+	public void ProcessRequest(HttpContext context)
+	{
+		if (context.IsWebSocketRequest)
+		{
+			context.AcceptWebSocketRequest(new WebSocketService());
+		}
+		context.Response.StatusCode = 400;
+	}
+
+	public bool IsReusable => false;
+}

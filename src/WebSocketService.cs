@@ -1,0 +1,84 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using log4net;
+using Microsoft.Web.WebSockets;
+using mibelio.user;
+using taltanor.system;
+
+namespace TALTANOR.WebSocket;
+
+public class WebSocketService : WebSocketHandler
+{
+	private static readonly ILog logger = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
+
+	private WebSocketCollection clients = new WebSocketCollection();
+
+	public static Hashtable htOnlineUsers = Hashtable.Synchronized(new Hashtable());
+
+	public static object locker = new object();
+
+	public override void OnOpen()
+	{
+		logger.Debug((object)"Login in");
+		clients.Add(this);
+	}
+
+	public override void OnMessage(string content)
+	{
+		string sendMessage = string.Empty;
+		try
+		{
+			switch (content)
+			{
+			case "log_in":
+				sendMessage = "alex log_in";
+				break;
+			case "log_out":
+				sendMessage = "Sam log_out";
+				break;
+			}
+		}
+		catch (Exception ex)
+		{
+			logger.Debug((object)ex.Message);
+			logger.Debug((object)ex.StackTrace);
+		}
+		clients.Broadcast(sendMessage);
+	}
+
+	public override void OnClose()
+	{
+		string userId = GetUserId();
+		try
+		{
+			if (!string.IsNullOrEmpty(userId))
+			{
+				lock (locker)
+				{
+					if (htOnlineUsers.ContainsKey(userId))
+					{
+						htOnlineUsers.Remove(userId);
+						new userClass(userId).Disconnect();
+					}
+				}
+			}
+		}
+		catch (Exception arg)
+		{
+			logger.Error((object)arg);
+		}
+		clients.Remove(this);
+	}
+
+	private string GetUserId()
+	{
+		string result = "";
+		string text = ((base.WebSocketContext.QueryString[""] != null) ? base.WebSocketContext.QueryString[""] : "");
+		if (!string.IsNullOrWhiteSpace(text))
+		{
+			result = SafeClass.Decrypt(text, SafeClass.default_key);
+		}
+		return result;
+	}
+}
