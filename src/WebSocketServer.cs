@@ -9,6 +9,7 @@ public class WebSocketServer : IHttpHandler
 		if (context.IsWebSocketRequest)
 		{
 			context.AcceptWebSocketRequest(new WebSocketService());
+			return;
 		}
 		context.Response.StatusCode = 400;
 	}

@@ -12,7 +12,7 @@ public class WebSocketService : WebSocketHandler
 {
 	private static readonly ILog logger = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
-	private WebSocketCollection clients = new WebSocketCollection();
+	private static WebSocketCollection clients = new WebSocketCollection();
 
 	public static Hashtable htOnlineUsers = Hashtable.Synchronized(new Hashtable());
 

@@ -1,0 +1,11 @@
+using log4net;
+
+namespace mibelio.user;
+
+public class userClass(string userId)
+{
+	public void Disconnect()
+	{
+		LogManager.GetLogger(typeof(userClass)).Info((object)(userId + " disconnected"));
+	}
+}
