@@ -20,7 +20,7 @@ public class WebSocketService : WebSocketHandler
 
 	public override void OnOpen()
 	{
-		logger.Debug((object)"Login in");
+		logger.Debug("Login in");
 		clients.Add(this);
 	}
 
@@ -41,8 +41,8 @@ public class WebSocketService : WebSocketHandler
 		}
 		catch (Exception ex)
 		{
-			logger.Debug((object)ex.Message);
-			logger.Debug((object)ex.StackTrace);
+			logger.Debug(ex.Message);
+			logger.Debug(ex.StackTrace);
 		}
 		clients.Broadcast(sendMessage);
 	}
@@ -66,7 +66,7 @@ public class WebSocketService : WebSocketHandler
 		}
 		catch (Exception arg)
 		{
-			logger.Error((object)arg);
+			logger.Error(arg);
 		}
 		clients.Remove(this);
 	}

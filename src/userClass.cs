@@ -6,6 +6,6 @@ public class userClass(string userId)
 {
 	public void Disconnect()
 	{
-		LogManager.GetLogger(typeof(userClass)).Info((object)(userId + " disconnected"));
+		LogManager.GetLogger(typeof(userClass)).Info(userId + " disconnected");
 	}
 }
