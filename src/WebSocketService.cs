@@ -74,7 +74,7 @@ public class WebSocketService : WebSocketHandler
 	private string GetUserId()
 	{
 		string result = "";
-		string text = ((base.WebSocketContext.QueryString[""] != null) ? base.WebSocketContext.QueryString[""] : "");
+		string text = WebSocketContext.QueryString[""] ?? "";
 		if (!string.IsNullOrWhiteSpace(text))
 		{
 			result = SafeClass.Decrypt(text, SafeClass.default_key);
