@@ -5,6 +5,7 @@ using log4net;
 using Microsoft.Web.WebSockets;
 using mibelio.user;
 using taltanor.system;
+using TALTANOR.WebSocket.Enum;
 
 namespace TALTANOR.WebSocket;
 
@@ -31,10 +32,10 @@ public class WebSocketService : WebSocketHandler
 		{
 			switch (content)
 			{
-			case "log_in":
+			case WebSocketType.login:
 				sendMessage = "alex log_in";
 				break;
-			case "log_out":
+			case WebSocketType.logout:
 				sendMessage = "Sam log_out";
 				break;
 			}
