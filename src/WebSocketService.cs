@@ -65,9 +65,9 @@ public class WebSocketService : WebSocketHandler
 				}
 			}
 		}
-		catch (Exception arg)
+		catch (Exception ex)
 		{
-			logger.Error(arg);
+			logger.Error(ex);
 		}
 		clients.Remove(this);
 	}
